@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace SimpleJSON
+{
+	public enum JSONTextMode
+	{
+		Compact,
+		Indent
+	}
+}

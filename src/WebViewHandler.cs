@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class WebViewHandler
+{
+	public WebViewHandler ()
+	{
+	}
+
+
+    public void openURL(string url)
+    {
+    }
+}
