@@ -1,0 +1,227 @@
+// Stand-in for the SimpleJSON library: JSON.Parse and the nodes the app reads. A missing key or
+// index, or a JSON null, compares equal to null and chains on to further missing nodes. Parsing is
+// handed on to Newtonsoft.Json; each node wraps a Newtonsoft token.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace SimpleJSON
+{
+    public static class JSON
+    {
+        // Throws on text that isn't JSON. Strings stay strings (no date parsing).
+        public static JSONNode Parse(string text)
+        {
+            using (JsonTextReader reader = new JsonTextReader(new StringReader(text)))
+            {
+                reader.DateParseHandling = DateParseHandling.None;
+                return JSONNode.Wrap(JToken.Load(reader));
+            }
+        }
+    }
+
+    public abstract class JSONNode
+    {
+        internal JSONNode()
+        {
+        }
+
+        internal abstract JToken Token { get; }
+
+        internal static JSONNode Wrap(JToken token)
+        {
+            if (token is JObject)
+            {
+                return new JSONObject((JObject)token);
+            }
+            if (token is JArray)
+            {
+                return new JSONArray((JArray)token);
+            }
+            return new JSONLeaf(token as JValue ?? JValue.CreateNull());
+        }
+
+        public virtual JSONNode this[string key]
+        {
+            get { return Wrap(null); }
+        }
+
+        public virtual JSONNode this[int index]
+        {
+            get { return Wrap(null); }
+        }
+
+        public virtual int Count
+        {
+            get { return 0; }
+        }
+
+        // The text of a string, number or boolean; "" for objects, arrays, nulls and missing nodes.
+        public virtual string Value
+        {
+            get { return string.Empty; }
+        }
+
+        public JSONObject AsObject
+        {
+            get { return this as JSONObject; }
+        }
+
+        public JSONArray AsArray
+        {
+            get { return this as JSONArray; }
+        }
+
+        static bool IsNull(JSONNode node)
+        {
+            return ReferenceEquals(node, null) || node.Token.Type == JTokenType.Null;
+        }
+
+        public static implicit operator string(JSONNode node)
+        {
+            return ReferenceEquals(node, null) ? null : node.Value;
+        }
+
+        public static implicit operator JSONNode(string text)
+        {
+            return new JSONLeaf(text == null ? JValue.CreateNull() : new JValue(text));
+        }
+
+        // Null (C# null, a JSON null or a missing node) equals null; a string, number or boolean
+        // equals a string or number of the same text or value; nodes equal nodes of the same JSON.
+        public static bool operator ==(JSONNode a, object b)
+        {
+            JSONNode other = b as JSONNode;
+            if (b == null || (!ReferenceEquals(other, null) && IsNull(other)) || IsNull(a))
+            {
+                return IsNull(a) && (b == null || IsNull(other));
+            }
+            if (!ReferenceEquals(other, null))
+            {
+                return JToken.DeepEquals(a.Token, other.Token);
+            }
+            if (!(a is JSONLeaf))
+            {
+                return false;
+            }
+            if (b is string || b is bool)
+            {
+                return string.Equals(a.Value, b is bool ? b.ToString().ToLowerInvariant() : (string)b, StringComparison.Ordinal);
+            }
+            double number;
+            return b is IConvertible && !(b is char) && !(b is DateTime) && !(b is Enum)
+                && double.TryParse(a.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out number)
+                && number == Convert.ToDouble(b, CultureInfo.InvariantCulture);
+        }
+
+        public static bool operator !=(JSONNode a, object b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return this == obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return IsNull(this) ? 0 : Value.GetHashCode();
+        }
+
+        // The node as compact JSON text ("null" for a missing node).
+        public override string ToString()
+        {
+            return Token.ToString(Formatting.None);
+        }
+    }
+
+    public class JSONObject : JSONNode
+    {
+        readonly JObject jObject;
+
+        internal JSONObject(JObject jObject)
+        {
+            this.jObject = jObject;
+        }
+
+        internal override JToken Token
+        {
+            get { return jObject; }
+        }
+
+        public override JSONNode this[string key]
+        {
+            get { return Wrap(key == null ? null : jObject[key]); }
+        }
+
+        // The value of the index-th key, in document order.
+        public override JSONNode this[int index]
+        {
+            get { return Wrap(index >= 0 && index < jObject.Count ? jObject.Properties().ElementAt(index).Value : null); }
+        }
+
+        public override int Count
+        {
+            get { return jObject.Count; }
+        }
+    }
+
+    public class JSONArray : JSONNode
+    {
+        readonly JArray jArray;
+
+        internal JSONArray(JArray jArray)
+        {
+            this.jArray = jArray;
+        }
+
+        internal override JToken Token
+        {
+            get { return jArray; }
+        }
+
+        public override JSONNode this[int index]
+        {
+            get { return Wrap(index >= 0 && index < jArray.Count ? jArray[index] : null); }
+        }
+
+        public override int Count
+        {
+            get { return jArray.Count; }
+        }
+    }
+
+    // A string, number or boolean; or a JSON null, or a key or index that isn't there.
+    class JSONLeaf : JSONNode
+    {
+        readonly JValue jValue;
+
+        internal JSONLeaf(JValue jValue)
+        {
+            this.jValue = jValue;
+        }
+
+        internal override JToken Token
+        {
+            get { return jValue; }
+        }
+
+        public override string Value
+        {
+            get
+            {
+                switch (jValue.Type)
+                {
+                    case JTokenType.Null: return string.Empty;
+                    case JTokenType.Boolean: return (bool)jValue ? "true" : "false";
+                    case JTokenType.Float: return ((double)jValue).ToString("R", CultureInfo.InvariantCulture);
+                    default: return Convert.ToString(jValue.Value, CultureInfo.InvariantCulture);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,61 @@
+// Test helper: starts the stand-in servers once, gives each test a fresh persistent data folder,
+// and builds the host's scenes as the started app does.
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class AppTest
+{
+    const int Port = 5181;
+    static Thread server;
+
+    protected AppTest()
+    {
+        if (server == null)
+        {
+            server = new Thread(() => Program.Main(new[] { Port.ToString() }));
+            server.IsBackground = true;
+            server.Start();
+            Thread.Sleep(500);
+        }
+        Environment.SetEnvironmentVariable("APP_SERVER", "http://127.0.0.1:" + Port);
+        Environment.SetEnvironmentVariable("LOCATION", null);
+        Environment.SetEnvironmentVariable("REACHABILITY", null);
+        string folder = Path.Combine(Path.GetTempPath(), "apptest-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+    }
+
+    // Loads Main behind the key check: the licence stand-in refuses, and the test goes on stepping
+    // frames after the app has asked to quit.
+    protected void StartMain(bool helpShown = true)
+    {
+        if (helpShown)
+        {
+            PlayerPrefs.SetInt("helpShown", 1);
+        }
+        Host.Start(1);
+        Host.Frame();
+    }
+
+    // Steps frames until the condition holds, for at most the given seconds of real time; game
+    // time runs faster, a frame each millisecond.
+    protected static void Until(Func<bool> condition, float seconds = 10f)
+    {
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!condition() && clock.Elapsed.TotalSeconds < seconds)
+        {
+            Host.Frame();
+            Thread.Sleep(1);
+        }
+        Assert.True(condition(), "condition not reached in " + seconds + " s");
+    }
+
+    protected static T Find<T>(string name) where T : Component
+    {
+        return GameObject.Find(name).GetComponent<T>();
+    }
+}
