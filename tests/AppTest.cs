@@ -10,19 +10,23 @@ using Xunit;
 
 public abstract class AppTest
 {
-    const int Port = 5181;
+    static int port;
     static Thread server;
 
     protected AppTest()
     {
         if (server == null)
         {
-            server = new Thread(() => Program.Main(new[] { Port.ToString() }));
+            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            server = new Thread(() => Program.Main(new[] { port.ToString() }));
             server.IsBackground = true;
             server.Start();
             Thread.Sleep(500);
         }
-        Environment.SetEnvironmentVariable("APP_SERVER", "http://127.0.0.1:" + Port);
+        Environment.SetEnvironmentVariable("APP_SERVER", "http://127.0.0.1:" + port);
         Environment.SetEnvironmentVariable("LOCATION", null);
         Environment.SetEnvironmentVariable("REACHABILITY", null);
         string folder = Path.Combine(Path.GetTempPath(), "apptest-" + Guid.NewGuid().ToString("N"));

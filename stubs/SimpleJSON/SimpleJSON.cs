@@ -4,7 +4,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -25,11 +24,12 @@ namespace SimpleJSON
 
     public abstract class JSONNode
     {
-        internal JSONNode()
-        {
-        }
+        internal readonly JToken token;
 
-        internal abstract JToken Token { get; }
+        internal JSONNode(JToken token)
+        {
+            this.token = token;
+        }
 
         internal static JSONNode Wrap(JToken token)
         {
@@ -77,7 +77,7 @@ namespace SimpleJSON
 
         static bool IsNull(JSONNode node)
         {
-            return ReferenceEquals(node, null) || node.Token.Type == JTokenType.Null;
+            return ReferenceEquals(node, null) || node.token.Type == JTokenType.Null;
         }
 
         public static implicit operator string(JSONNode node)
@@ -95,13 +95,14 @@ namespace SimpleJSON
         public static bool operator ==(JSONNode a, object b)
         {
             JSONNode other = b as JSONNode;
-            if (b == null || (!ReferenceEquals(other, null) && IsNull(other)) || IsNull(a))
+            bool bNull = b == null || (!ReferenceEquals(other, null) && IsNull(other));
+            if (IsNull(a) || bNull)
             {
-                return IsNull(a) && (b == null || IsNull(other));
+                return IsNull(a) && bNull;
             }
             if (!ReferenceEquals(other, null))
             {
-                return JToken.DeepEquals(a.Token, other.Token);
+                return JToken.DeepEquals(a.token, other.token);
             }
             if (!(a is JSONLeaf))
             {
@@ -135,33 +136,24 @@ namespace SimpleJSON
         // The node as compact JSON text ("null" for a missing node).
         public override string ToString()
         {
-            return Token.ToString(Formatting.None);
+            return token.ToString(Formatting.None);
         }
     }
 
     public class JSONObject : JSONNode
     {
-        readonly JObject jObject;
-
-        internal JSONObject(JObject jObject)
+        internal JSONObject(JObject jObject) : base(jObject)
         {
-            this.jObject = jObject;
         }
 
-        internal override JToken Token
+        JObject jObject
         {
-            get { return jObject; }
+            get { return (JObject)token; }
         }
 
         public override JSONNode this[string key]
         {
             get { return Wrap(key == null ? null : jObject[key]); }
-        }
-
-        // The value of the index-th key, in document order.
-        public override JSONNode this[int index]
-        {
-            get { return Wrap(index >= 0 && index < jObject.Count ? jObject.Properties().ElementAt(index).Value : null); }
         }
 
         public override int Count
@@ -172,16 +164,13 @@ namespace SimpleJSON
 
     public class JSONArray : JSONNode
     {
-        readonly JArray jArray;
-
-        internal JSONArray(JArray jArray)
+        internal JSONArray(JArray jArray) : base(jArray)
         {
-            this.jArray = jArray;
         }
 
-        internal override JToken Token
+        JArray jArray
         {
-            get { return jArray; }
+            get { return (JArray)token; }
         }
 
         public override JSONNode this[int index]
@@ -198,22 +187,15 @@ namespace SimpleJSON
     // A string, number or boolean; or a JSON null, or a key or index that isn't there.
     class JSONLeaf : JSONNode
     {
-        readonly JValue jValue;
-
-        internal JSONLeaf(JValue jValue)
+        internal JSONLeaf(JValue jValue) : base(jValue)
         {
-            this.jValue = jValue;
-        }
-
-        internal override JToken Token
-        {
-            get { return jValue; }
         }
 
         public override string Value
         {
             get
             {
+                JValue jValue = (JValue)token;
                 switch (jValue.Type)
                 {
                     case JTokenType.Null: return string.Empty;

@@ -1,10 +1,9 @@
 // Stand-in for the engine's PlayerPrefs and JsonUtility. PlayerPrefs live in the JSON file
 // playerprefs.json under Application.persistentDataPath, read on every get and written on every
-// set, so they last from one run to the next. JsonUtility hands the work on to Newtonsoft.Json,
-// with a contract resolver that takes fields only (public or [SerializeField]) and writes a null
-// string as "".
+// set, so they last from one run to the next. JsonUtility is handed on to Newtonsoft.Json with a
+// contract resolver that takes fields only (public or [SerializeField]) and writes null strings
+// as "".
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -16,23 +15,12 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        static readonly object gate = new object();
-
-        static string FilePath
-        {
-            get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); }
-        }
-
         static JObject Read()
         {
-            string path = FilePath;
-            if (!File.Exists(path))
-            {
-                return new JObject();
-            }
+            string path = Path.Combine(Application.persistentDataPath, "playerprefs.json");
             try
             {
-                return JObject.Parse(File.ReadAllText(path));
+                return File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
             }
             catch (JsonException)
             {
@@ -42,32 +30,23 @@ namespace UnityEngine
 
         static void Write(string key, JToken value)
         {
-            lock (gate)
-            {
-                JObject prefs = Read();
-                prefs[key] = value;
-                string path = FilePath;
-                string temp = path + ".tmp";
-                File.WriteAllText(temp, prefs.ToString(Formatting.Indented));
-                File.Move(temp, path, true);
-            }
+            JObject prefs = Read();
+            prefs[key] = value;
+            string path = Path.Combine(Application.persistentDataPath, "playerprefs.json");
+            File.WriteAllText(path + ".tmp", prefs.ToString(Formatting.Indented));
+            File.Move(path + ".tmp", path, true);
         }
 
+        // The stored value when it was stored with the same type, else null.
         static JToken Get(string key, JTokenType type)
         {
-            lock (gate)
-            {
-                JToken value = Read()[key];
-                return value != null && value.Type == type ? value : null;
-            }
+            JToken value = Read()[key];
+            return value != null && value.Type == type ? value : null;
         }
 
         public static bool HasKey(string key)
         {
-            lock (gate)
-            {
-                return Read()[key] != null;
-            }
+            return Read()[key] != null;
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -100,19 +79,15 @@ namespace UnityEngine
 
         public static void SetFloat(string key, float value)
         {
-            // Stored as a double so that whole values still read back as floats ("3.0").
             Write(key, new JValue((double)value));
         }
 
         public static void DeleteAll()
         {
-            lock (gate)
-            {
-                File.Delete(FilePath);
-            }
+            File.Delete(Path.Combine(Application.persistentDataPath, "playerprefs.json"));
         }
 
-        // Every set is written at once; nothing is left to save.
+        // Every set is written at once.
         public static void Save()
         {
         }
@@ -122,14 +97,14 @@ namespace UnityEngine
     {
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {
-            ContractResolver = new FieldContractResolver(),
+            ContractResolver = new FieldResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             DateParseHandling = DateParseHandling.None
         };
 
         public static string ToJson(object obj)
         {
-            return obj == null ? string.Empty : JsonConvert.SerializeObject(obj, Formatting.None, settings);
+            return obj == null ? string.Empty : JsonConvert.SerializeObject(obj, settings);
         }
 
         public static T FromJson<T>(string json)
@@ -137,30 +112,26 @@ namespace UnityEngine
             return JsonConvert.DeserializeObject<T>(json, settings);
         }
 
-        // Fields the engine serializes: public or [SerializeField], not [NonSerialized] or readonly,
-        // of a type it can write (primitives, strings, enums, [Serializable] types, and one-level
-        // arrays and Lists of those). Properties are left out.
-        class FieldContractResolver : DefaultContractResolver
+        // Fields public or [SerializeField], not [NonSerialized] or readonly, of a type the engine
+        // writes: primitives, strings, enums, [Serializable] classes and structs, and arrays and
+        // Lists of those.
+        class FieldResolver : DefaultContractResolver
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
-                List<Type> chain = new List<Type>();
+                List<MemberInfo> members = new List<MemberInfo>();
                 for (Type type = objectType; type != null && type != typeof(object); type = type.BaseType)
                 {
-                    chain.Insert(0, type);
-                }
-                List<MemberInfo> members = new List<MemberInfo>();
-                foreach (Type type in chain)
-                {
+                    List<MemberInfo> declared = new List<MemberInfo>();
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if ((field.IsPublic || field.IsDefined(typeof(SerializeField), true))
-                            && !field.IsDefined(typeof(NonSerializedAttribute), true)
-                            && !field.IsInitOnly && CanWrite(field.FieldType, true))
+                        if ((field.IsPublic || field.IsDefined(typeof(SerializeField), true)) && !field.IsInitOnly
+                            && !field.IsDefined(typeof(NonSerializedAttribute), true) && Writable(field.FieldType, true))
                         {
-                            members.Add(field);
+                            declared.Add(field);
                         }
                     }
+                    members.InsertRange(0, declared);
                 }
                 return members;
             }
@@ -170,34 +141,25 @@ namespace UnityEngine
                 JsonProperty property = base.CreateProperty(member, memberSerialization);
                 property.Readable = true;
                 property.Writable = true;
-                Type type = ((FieldInfo)member).FieldType;
-                if (type == typeof(string) || type.IsArray || typeof(IList).IsAssignableFrom(type))
+                if (property.PropertyType == typeof(string) || property.PropertyType.IsArray || property.PropertyType.IsGenericType)
                 {
-                    property.ValueProvider = new EmptyForNull(property.ValueProvider, type);
+                    property.ValueProvider = new EmptyForNull(property.ValueProvider, property.PropertyType);
                 }
                 return property;
             }
 
-            static bool CanWrite(Type type, bool collectionAllowed)
+            static bool Writable(Type type, bool outer)
             {
-                if (type.IsPrimitive || type.IsEnum || type == typeof(string))
+                if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
                 {
-                    return true;
+                    return outer && (!type.IsArray || type.GetArrayRank() == 1) && Writable(type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0], false);
                 }
-                if (type.IsArray && type.GetArrayRank() == 1)
-                {
-                    return collectionAllowed && CanWrite(type.GetElementType(), false);
-                }
-                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-                {
-                    return collectionAllowed && CanWrite(type.GetGenericArguments()[0], false);
-                }
-                return !type.IsGenericType && !typeof(Object).IsAssignableFrom(type)
-                    && type.IsDefined(typeof(SerializableAttribute), false);
+                return type.IsPrimitive || type.IsEnum || type == typeof(string)
+                    || (!type.IsGenericType && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false));
             }
         }
 
-        // Writes a null string as "" and a null array or List as empty, as the engine does.
+        // Like the engine, writes a null string as "" and a null array or List as [].
         class EmptyForNull : IValueProvider
         {
             readonly IValueProvider inner;
@@ -212,13 +174,9 @@ namespace UnityEngine
             public object GetValue(object target)
             {
                 object value = inner.GetValue(target);
-                if (value != null)
+                if (value != null || type == typeof(string))
                 {
-                    return value;
-                }
-                if (type == typeof(string))
-                {
-                    return string.Empty;
+                    return value ?? string.Empty;
                 }
                 return type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type);
             }
