@@ -24,13 +24,29 @@ public abstract class AppTest
             server = new Thread(() => Program.Main(new[] { port.ToString() }));
             server.IsBackground = true;
             server.Start();
-            Thread.Sleep(500);
+            for (int i = 0; i < 100 && !Listening(); i++)
+            {
+                Thread.Sleep(100);
+            }
         }
         Environment.SetEnvironmentVariable("APP_SERVER", "http://127.0.0.1:" + port);
         Environment.SetEnvironmentVariable("LOCATION", null);
         Environment.SetEnvironmentVariable("REACHABILITY", null);
         string folder = Path.Combine(Path.GetTempPath(), "apptest-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+    }
+
+    static bool Listening()
+    {
+        try
+        {
+            new System.Net.Sockets.TcpClient("127.0.0.1", port).Dispose();
+            return true;
+        }
+        catch (System.Net.Sockets.SocketException)
+        {
+            return false;
+        }
     }
 
     // Loads Main behind the key check: the licence stand-in refuses, and the test goes on stepping

@@ -1,6 +1,6 @@
-// Stand-in for Firebase Cloud Messaging: the push service issues a new registration token to the
-// first subscriber of TokenReceived, and the host (example/, tests/) delivers messages through
-// Deliver, on the player's thread.
+// Stand-in for Firebase Cloud Messaging: it issues a new registration token to the first
+// subscriber of TokenReceived, and the host (example/, tests/) delivers push messages through
+// Deliver. Used from the player's thread only.
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +8,6 @@ namespace Firebase.Messaging
 {
     public static class FirebaseMessaging
     {
-        static readonly object gate = new object();
         static EventHandler<TokenReceivedEventArgs> tokenReceived;
         static string token;
 
@@ -17,27 +16,16 @@ namespace Firebase.Messaging
         {
             add
             {
-                bool first;
-                lock (gate)
+                tokenReceived += value;
+                if (token == null && value != null)
                 {
-                    tokenReceived += value;
-                    first = token == null && value != null;
-                    if (first)
-                    {
-                        token = Guid.NewGuid().ToString();
-                    }
-                }
-                if (first)
-                {
+                    token = Guid.NewGuid().ToString();
                     value(null, new TokenReceivedEventArgs(token));
                 }
             }
             remove
             {
-                lock (gate)
-                {
-                    tokenReceived -= value;
-                }
+                tokenReceived -= value;
             }
         }
 
@@ -46,35 +34,23 @@ namespace Firebase.Messaging
         // Stand-in only: a push message arrives.
         public static void Deliver(FirebaseMessage message)
         {
-            EventHandler<MessageReceivedEventArgs> handlers = MessageReceived;
-            if (handlers != null)
-            {
-                handlers(null, new MessageReceivedEventArgs(message));
-            }
+            MessageReceived?.Invoke(null, new MessageReceivedEventArgs(message));
         }
 
-        // Stand-in only: forgets subscribers and the issued token (a run starts).
+        // Stand-in only: forgets subscribers and the issued token, as when a run starts.
         public static void Reset()
         {
-            lock (gate)
-            {
-                tokenReceived = null;
-                MessageReceived = null;
-                token = null;
-            }
+            tokenReceived = null;
+            MessageReceived = null;
+            token = null;
         }
     }
 
     public class FirebaseMessage
     {
-        public FirebaseMessage()
-        {
-            Data = new Dictionary<string, string>();
-        }
-
         public bool NotificationOpened { get; set; }
 
-        public IDictionary<string, string> Data { get; set; }
+        public IDictionary<string, string> Data { get; set; } = new Dictionary<string, string>();
     }
 
     public class TokenReceivedEventArgs : EventArgs
@@ -84,7 +60,7 @@ namespace Firebase.Messaging
             Token = token;
         }
 
-        public string Token { get; private set; }
+        public string Token { get; }
     }
 
     public class MessageReceivedEventArgs : EventArgs
@@ -94,6 +70,6 @@ namespace Firebase.Messaging
             Message = message;
         }
 
-        public FirebaseMessage Message { get; private set; }
+        public FirebaseMessage Message { get; }
     }
 }

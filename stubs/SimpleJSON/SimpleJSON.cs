@@ -31,49 +31,20 @@ namespace SimpleJSON
             this.token = token;
         }
 
+        // A missing node for null.
         internal static JSONNode Wrap(JToken token)
         {
-            if (token is JObject)
-            {
-                return new JSONObject((JObject)token);
-            }
-            if (token is JArray)
-            {
-                return new JSONArray((JArray)token);
-            }
-            return new JSONLeaf(token as JValue ?? JValue.CreateNull());
+            return token is JObject ? new JSONObject((JObject)token)
+                : token is JArray ? new JSONArray((JArray)token) : (JSONNode)new JSONLeaf(token as JValue ?? JValue.CreateNull());
         }
 
-        public virtual JSONNode this[string key]
-        {
-            get { return Wrap(null); }
-        }
-
-        public virtual JSONNode this[int index]
-        {
-            get { return Wrap(null); }
-        }
-
-        public virtual int Count
-        {
-            get { return 0; }
-        }
-
+        public virtual JSONNode this[string key] { get { return Wrap(null); } }
+        public virtual JSONNode this[int index] { get { return Wrap(null); } }
+        public virtual int Count { get { return 0; } }
         // The text of a string, number or boolean; "" for objects, arrays, nulls and missing nodes.
-        public virtual string Value
-        {
-            get { return string.Empty; }
-        }
-
-        public JSONObject AsObject
-        {
-            get { return this as JSONObject; }
-        }
-
-        public JSONArray AsArray
-        {
-            get { return this as JSONArray; }
-        }
+        public virtual string Value { get { return string.Empty; } }
+        public JSONObject AsObject { get { return this as JSONObject; } }
+        public JSONArray AsArray { get { return this as JSONArray; } }
 
         static bool IsNull(JSONNode node)
         {
@@ -104,16 +75,12 @@ namespace SimpleJSON
             {
                 return JToken.DeepEquals(a.token, other.token);
             }
-            if (!(a is JSONLeaf))
-            {
-                return false;
-            }
             if (b is string || b is bool)
             {
-                return string.Equals(a.Value, b is bool ? b.ToString().ToLowerInvariant() : (string)b, StringComparison.Ordinal);
+                return a is JSONLeaf && a.Value == (b is bool ? b.ToString().ToLowerInvariant() : (string)b);
             }
             double number;
-            return b is IConvertible && !(b is char) && !(b is DateTime) && !(b is Enum)
+            return a is JSONLeaf && b is IConvertible && !(b is char) && !(b is DateTime) && !(b is Enum)
                 && double.TryParse(a.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out number)
                 && number == Convert.ToDouble(b, CultureInfo.InvariantCulture);
         }
@@ -146,20 +113,9 @@ namespace SimpleJSON
         {
         }
 
-        JObject jObject
-        {
-            get { return (JObject)token; }
-        }
+        public override JSONNode this[string key] { get { return Wrap(key == null ? null : ((JObject)token)[key]); } }
 
-        public override JSONNode this[string key]
-        {
-            get { return Wrap(key == null ? null : jObject[key]); }
-        }
-
-        public override int Count
-        {
-            get { return jObject.Count; }
-        }
+        public override int Count { get { return ((JObject)token).Count; } }
     }
 
     public class JSONArray : JSONNode
@@ -168,20 +124,9 @@ namespace SimpleJSON
         {
         }
 
-        JArray jArray
-        {
-            get { return (JArray)token; }
-        }
+        public override JSONNode this[int index] { get { return Wrap(index >= 0 && index < ((JArray)token).Count ? ((JArray)token)[index] : null); } }
 
-        public override JSONNode this[int index]
-        {
-            get { return Wrap(index >= 0 && index < jArray.Count ? jArray[index] : null); }
-        }
-
-        public override int Count
-        {
-            get { return jArray.Count; }
-        }
+        public override int Count { get { return ((JArray)token).Count; } }
     }
 
     // A string, number or boolean; or a JSON null, or a key or index that isn't there.

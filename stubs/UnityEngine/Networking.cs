@@ -1,5 +1,5 @@
-// Stand-in for the engine's networking: WWW, WWWForm, Ping and UnityWebRequest with its download
-// handlers. Requests are real HTTP (System.Net.Http), sent on a background task; the main thread
+// Stand-in for the engine's networking: WWW, WWWForm, Ping, UnityWebRequest and its download
+// handlers. Requests are real HTTP (System.Net.Http) sent on a background task; the main thread
 // polls isDone. Setting APP_SERVER (e.g. http://127.0.0.1:5080) routes every request to that
 // scheme, host and port, keeping path and query; Ping answers when APP_SERVER's host answers.
 using System;
@@ -15,64 +15,24 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
+    // A GET, started at once.
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        readonly HttpTransfer transfer;
+        readonly UnityWebRequest request;
 
-        // Starts a GET at once.
         public WWW(string url)
         {
-            transfer = new HttpTransfer(HttpMethod.Get, url, null, null);
-            transfer.Start();
+            request = UnityWebRequest.Get(url);
+            request.SendWebRequest();
         }
 
-        public bool isDone
-        {
-            get { return transfer.done; }
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !transfer.done; }
-        }
-
-        // Bytes read over the content length while downloading (0 when the length is unknown),
-        // 1 when done.
-        public float progress
-        {
-            get
-            {
-                if (transfer.done)
-                {
-                    return 1f;
-                }
-                long length = Interlocked.Read(ref transfer.contentLength);
-                return length > 0 ? System.Math.Min(1f, (float)Interlocked.Read(ref transfer.bytesRead) / length) : 0f;
-            }
-        }
-
+        public bool isDone { get { return request.isDone; } }
+        public override bool keepWaiting { get { return !request.isDone; } }
+        public float progress { get { return request.progress; } }
         // Null on success; the failure, or the status line of an answer of 400 or more.
-        public string error
-        {
-            get
-            {
-                if (!transfer.done)
-                {
-                    return null;
-                }
-                return transfer.networkError || transfer.status >= 400 ? transfer.error : null;
-            }
-        }
-
-        public byte[] bytes
-        {
-            get { return transfer.done ? transfer.data : new byte[0]; }
-        }
-
-        public string text
-        {
-            get { return HttpTransfer.Decode(bytes); }
-        }
+        public string error { get { return request.error; } }
+        public byte[] bytes { get { return request.isDone ? request.downloadHandler.data : new byte[0]; } }
+        public string text { get { return request.isDone ? request.downloadHandler.text : string.Empty; } }
 
         // A new texture holding the downloaded image.
         public Texture2D texture
@@ -87,85 +47,63 @@ namespace UnityEngine
 
         public void Dispose()
         {
-            transfer.Abort();
+            request.Dispose();
         }
     }
 
     public class WWWForm
     {
-        readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        readonly StringBuilder body = new StringBuilder();
 
         public void AddField(string fieldName, string value)
         {
-            fields.Add(new KeyValuePair<string, string>(fieldName, value));
+            body.Append(body.Length > 0 ? "&" : string.Empty).Append(Uri.EscapeDataString(fieldName ?? string.Empty))
+                .Append('=').Append(Uri.EscapeDataString(value ?? string.Empty));
         }
 
         // The body as application/x-www-form-urlencoded.
-        internal byte[] Encode()
-        {
-            StringBuilder body = new StringBuilder();
-            foreach (KeyValuePair<string, string> field in fields)
-            {
-                if (body.Length > 0)
-                {
-                    body.Append('&');
-                }
-                body.Append(Uri.EscapeDataString(field.Key ?? string.Empty)).Append('=').Append(Uri.EscapeDataString(field.Value ?? string.Empty));
-            }
-            return Encoding.UTF8.GetBytes(body.ToString());
-        }
+        internal byte[] data { get { return Encoding.UTF8.GetBytes(body.ToString()); } }
     }
 
-    // Answers (isDone) once a TCP connection to APP_SERVER's host and port opens; the address given
-    // is never contacted. Without APP_SERVER it never answers.
+    // Never contacts the address given: it answers once a TCP connection to APP_SERVER's host and
+    // port opens (tried in the background for 15 seconds). Without APP_SERVER it never answers.
     public class Ping
     {
         volatile bool done;
-        int elapsed = -1;
+        int elapsed;
 
         public Ping(string address)
         {
             ip = address;
             Uri server;
-            if (Uri.TryCreate(Environment.GetEnvironmentVariable("APP_SERVER") ?? string.Empty, UriKind.Absolute, out server))
+            if (Uri.TryCreate(Environment.GetEnvironmentVariable("APP_SERVER"), UriKind.Absolute, out server))
             {
                 Task.Run(() => Knock(server.Host, server.Port));
             }
         }
 
         public string ip { get; private set; }
-
-        public bool isDone
-        {
-            get { return done; }
-        }
-
-        // Milliseconds the answer took; -1 until then.
-        public int time
-        {
-            get { return done ? elapsed : -1; }
-        }
+        public bool isDone { get { return done; } }
+        // Milliseconds until the answer; -1 before it.
+        public int time { get { return done ? elapsed : -1; } }
 
         async Task Knock(string host, int port)
         {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (clock.Elapsed < TimeSpan.FromSeconds(15))
+            for (Stopwatch clock = Stopwatch.StartNew(); clock.Elapsed < TimeSpan.FromSeconds(15); await Task.Delay(250))
             {
-                Stopwatch attempt = Stopwatch.StartNew();
                 try
                 {
                     using (TcpClient client = new TcpClient())
                     using (CancellationTokenSource timeout = new CancellationTokenSource(TimeSpan.FromSeconds(5)))
                     {
                         await client.ConnectAsync(host, port, timeout.Token);
-                        elapsed = (int)attempt.ElapsedMilliseconds;
-                        done = true;
-                        return;
                     }
+                    elapsed = (int)clock.ElapsedMilliseconds;
+                    done = true;
+                    return;
                 }
                 catch (Exception)
                 {
-                    await Task.Delay(250);
                 }
             }
         }
@@ -174,35 +112,47 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
+    // Sent on a background task; every result is written before isDone turns true, so all of them
+    // may be read once it has.
     public class UnityWebRequest : IDisposable
     {
-        readonly HttpMethod method;
-        readonly byte[] body;
-        readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-        HttpTransfer transfer;
+        // Requests routed to APP_SERVER stay on this machine: they go past any proxy setting.
+        static readonly HttpClient viaProxy = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        static readonly HttpClient direct = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(60) };
 
-        UnityWebRequest(string url, HttpMethod method, byte[] body)
+        readonly Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        readonly CancellationTokenSource cancel = new CancellationTokenSource();
+        HttpMethod method;
+        byte[] body;
+        bool sent;
+        volatile bool done;
+        long status;
+        string failure;
+        long bytesRead;
+        long contentLength = -1;
+
+        public bool chunkedTransfer;
+        public bool useHttpContinue;
+        public DownloadHandler downloadHandler = new DownloadHandlerBuffer();
+
+        UnityWebRequest()
         {
-            this.url = url;
-            this.method = method;
-            this.body = body;
-            downloadHandler = new DownloadHandlerBuffer();
         }
 
         public static UnityWebRequest Get(string url)
         {
-            return new UnityWebRequest(url, HttpMethod.Get, null);
+            return new UnityWebRequest { url = url, method = HttpMethod.Get };
         }
 
         // The form's fields as an application/x-www-form-urlencoded body.
         public static UnityWebRequest Post(string url, WWWForm form)
         {
-            UnityWebRequest request = new UnityWebRequest(url, HttpMethod.Post, form == null ? new byte[0] : form.Encode());
+            UnityWebRequest request = new UnityWebRequest { url = url, method = HttpMethod.Post, body = form == null ? new byte[0] : form.data };
             request.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
             return request;
         }
 
-        // Replaces the scheme, host and port of url by APP_SERVER's, keeping path and query; without
+        // url with its scheme, host and port replaced by APP_SERVER's (path and query kept); without
         // APP_SERVER, url as it is.
         internal static string Route(string url)
         {
@@ -212,56 +162,33 @@ namespace UnityEngine.Networking
                 return url;
             }
             int scheme = url.IndexOf("://", StringComparison.Ordinal);
-            int start = scheme >= 0 ? scheme + 3 : 0;
-            int rest = url.IndexOfAny(new[] { '/', '?', '#' }, start);
+            int rest = url.IndexOfAny(new[] { '/', '?', '#' }, scheme >= 0 ? scheme + 3 : 0);
             return server.TrimEnd('/') + (rest >= 0 ? url.Substring(rest) : string.Empty);
         }
 
         // The URL as given (not routed).
         public string url { get; private set; }
+        public bool isDone { get { return done; } }
+        public bool isNetworkError { get { return done && status == 0; } }
+        public bool isHttpError { get { return done && status >= 400; } }
+        public long responseCode { get { return done ? status : 0; } }
+        // Null on success; the failure, or the status line of an answer of 400 or more.
+        public string error { get { return done ? failure : null; } }
 
-        public bool chunkedTransfer { get; set; }
-
-        public bool useHttpContinue { get; set; }
-
-        public DownloadHandler downloadHandler { get; set; }
-
-        public bool isDone
+        // Bytes read over the content length (0 while that is unknown), 1 when done.
+        internal float progress
         {
-            get { return transfer != null && transfer.done; }
+            get
+            {
+                long length = Interlocked.Read(ref contentLength);
+                return done ? 1f : length > 0 ? System.Math.Min(1f, (float)Interlocked.Read(ref bytesRead) / length) : 0f;
+            }
         }
 
-        public bool isNetworkError
-        {
-            get { return isDone && transfer.networkError; }
-        }
-
-        public bool isHttpError
-        {
-            get { return isDone && !transfer.networkError && transfer.status >= 400; }
-        }
-
-        public long responseCode
-        {
-            get { return isDone ? transfer.status : 0; }
-        }
-
-        public string error
-        {
-            get { return isNetworkError || isHttpError ? transfer.error : null; }
-        }
-
-        // Never throws: a header that can't be sent is dropped when the request goes out.
+        // Never throws; a header that can't go out is dropped when the request is sent.
         public void SetRequestHeader(string name, string value)
         {
-            for (int i = headers.Count - 1; i >= 0; i--)
-            {
-                if (string.Equals(headers[i].Key, name, StringComparison.OrdinalIgnoreCase))
-                {
-                    headers.RemoveAt(i);
-                }
-            }
-            headers.Add(new KeyValuePair<string, string>(name, value));
+            headers[name ?? string.Empty] = value;
         }
 
         public UnityWebRequestAsyncOperation Send()
@@ -271,28 +198,67 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            if (transfer != null)
+            if (sent)
             {
                 throw new InvalidOperationException("UnityWebRequest has already been sent");
             }
-            transfer = new HttpTransfer(method, url, body, headers.ToArray());
-            transfer.finished = data =>
-            {
-                if (downloadHandler != null)
-                {
-                    downloadHandler.data = data;
-                }
-            };
-            transfer.Start();
+            sent = true;
+            HttpClient client = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("APP_SERVER")) ? viaProxy : direct;
+            string routed = Route(url);
+            DownloadHandler handler = downloadHandler;
+            Task.Run(() => Run(client, routed, handler));
             return new UnityWebRequestAsyncOperation(this);
         }
 
         public void Dispose()
         {
-            if (transfer != null)
+            cancel.Cancel();
+        }
+
+        async Task Run(HttpClient client, string routed, DownloadHandler handler)
+        {
+            byte[] data = new byte[0];
+            try
             {
-                transfer.Abort();
+                // Uri escapes what the app leaves raw in its URLs (spaces in dates, for one).
+                using (HttpRequestMessage request = new HttpRequestMessage(method, new Uri(routed)))
+                {
+                    request.Content = body == null ? null : new ByteArrayContent(body);
+                    foreach (KeyValuePair<string, string> header in headers)
+                    {
+                        // Body headers (content-type) go on the body; the length is HttpClient's to
+                        // set; a header that can't be sent is dropped.
+                        if (!header.Key.Equals("Content-Length", StringComparison.OrdinalIgnoreCase)
+                            && !request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
+                        {
+                            request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                        }
+                    }
+                    using (HttpResponseMessage response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, cancel.Token))
+                    using (Stream stream = await response.Content.ReadAsStreamAsync(cancel.Token))
+                    {
+                        Interlocked.Exchange(ref contentLength, response.Content.Headers.ContentLength ?? -1);
+                        MemoryStream received = new MemoryStream();
+                        byte[] buffer = new byte[16384];
+                        for (int count; (count = await stream.ReadAsync(buffer, 0, buffer.Length, cancel.Token)) > 0; Interlocked.Add(ref bytesRead, count))
+                        {
+                            received.Write(buffer, 0, count);
+                        }
+                        data = received.ToArray();
+                        status = (long)response.StatusCode;
+                        failure = status >= 400 ? "HTTP/" + response.Version + " " + status + " " + response.ReasonPhrase : null;
+                    }
+                }
             }
+            catch (Exception e)
+            {
+                failure = cancel.IsCancellationRequested ? "Request aborted" : e is TaskCanceledException ? "Request timeout" : e.Message;
+            }
+            if (handler != null)
+            {
+                handler.received = data;
+            }
+            done = true;
         }
     }
 
@@ -305,149 +271,18 @@ namespace UnityEngine.Networking
             this.request = request;
         }
 
-        public override bool keepWaiting
-        {
-            get { return !request.isDone; }
-        }
+        public override bool keepWaiting { get { return !request.isDone; } }
     }
 
     public class DownloadHandler
     {
-        volatile byte[] received;
+        internal byte[] received;
 
-        public byte[] data
-        {
-            get { return received; }
-            internal set { received = value; }
-        }
-
-        public string text
-        {
-            get { return received == null ? string.Empty : HttpTransfer.Decode(received); }
-        }
+        public byte[] data { get { return received; } }
+        public string text { get { return received == null ? string.Empty : Encoding.UTF8.GetString(received).TrimStart('\uFEFF'); } }
     }
 
     public class DownloadHandlerBuffer : DownloadHandler
     {
-    }
-
-    // One HTTP exchange on a background task. Every result is written before done turns true, so
-    // it is safe to read once done is seen true.
-    class HttpTransfer
-    {
-        // Requests routed to APP_SERVER stay on this machine and go past any proxy setting.
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
-        static readonly HttpClient direct = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(60) };
-
-        readonly HttpMethod method;
-        readonly string url;
-        readonly byte[] body;
-        readonly KeyValuePair<string, string>[] headers;
-        readonly CancellationTokenSource cancel = new CancellationTokenSource();
-
-        internal volatile bool done;
-        internal long status;
-        internal bool networkError;
-        internal string error;
-        internal byte[] data = new byte[0];
-        internal long bytesRead;
-        internal long contentLength = -1;
-        internal Action<byte[]> finished;
-
-        internal HttpTransfer(HttpMethod method, string url, byte[] body, KeyValuePair<string, string>[] headers)
-        {
-            this.method = method;
-            this.url = url;
-            this.body = body;
-            this.headers = headers ?? new KeyValuePair<string, string>[0];
-        }
-
-        internal void Start()
-        {
-            Task.Run(Run);
-        }
-
-        internal void Abort()
-        {
-            if (!done)
-            {
-                cancel.Cancel();
-            }
-        }
-
-        internal static string Decode(byte[] bytes)
-        {
-            int skip = bytes.Length >= 3 && bytes[0] == 0xEF && bytes[1] == 0xBB && bytes[2] == 0xBF ? 3 : 0;
-            return Encoding.UTF8.GetString(bytes, skip, bytes.Length - skip);
-        }
-
-        // A header that HTTP puts on the body (content-type) goes there; the length is HttpClient's
-        // to set; a malformed name is dropped.
-        static void AddHeader(HttpRequestMessage request, string name, string value)
-        {
-            try
-            {
-                if (string.IsNullOrEmpty(name) || string.Equals(name, "Content-Length", StringComparison.OrdinalIgnoreCase)
-                    || request.Headers.TryAddWithoutValidation(name, value) || request.Content == null)
-                {
-                    return;
-                }
-                request.Content.Headers.Remove(name);
-                request.Content.Headers.TryAddWithoutValidation(name, value);
-            }
-            catch (FormatException)
-            {
-            }
-        }
-
-        async Task Run()
-        {
-            try
-            {
-                // Uri escapes what the app leaves raw in its URLs (spaces in dates, for one).
-                HttpClient sender = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("APP_SERVER")) ? client : direct;
-                using (HttpRequestMessage request = new HttpRequestMessage(method, new Uri(UnityWebRequest.Route(url))))
-                {
-                    if (body != null)
-                    {
-                        request.Content = new ByteArrayContent(body);
-                    }
-                    foreach (KeyValuePair<string, string> header in headers)
-                    {
-                        AddHeader(request, header.Key, header.Value);
-                    }
-                    using (HttpResponseMessage response = await sender.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, cancel.Token))
-                    {
-                        Interlocked.Exchange(ref contentLength, response.Content.Headers.ContentLength ?? -1);
-                        MemoryStream received = new MemoryStream();
-                        using (Stream stream = await response.Content.ReadAsStreamAsync(cancel.Token))
-                        {
-                            byte[] buffer = new byte[16384];
-                            int count;
-                            while ((count = await stream.ReadAsync(buffer, 0, buffer.Length, cancel.Token)) > 0)
-                            {
-                                received.Write(buffer, 0, count);
-                                Interlocked.Add(ref bytesRead, count);
-                            }
-                        }
-                        data = received.ToArray();
-                        status = (long)response.StatusCode;
-                        error = "HTTP/" + response.Version + " " + status + " " + response.ReasonPhrase;
-                    }
-                }
-            }
-            catch (Exception e)
-            {
-                networkError = true;
-                status = 0;
-                data = new byte[0];
-                error = cancel.IsCancellationRequested ? "Request aborted" : e is TaskCanceledException ? "Request timeout" : e.Message;
-            }
-            if (finished != null)
-            {
-                finished(data);
-            }
-            done = true;
-        }
     }
 }

@@ -89,6 +89,10 @@ namespace UnityEngine
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
+                foreach (Component component in go.components)
+                {
+                    component.destroyed = true;
+                }
             }
             objects.Clear();
             coroutines.Clear();

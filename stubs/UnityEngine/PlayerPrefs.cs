@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -32,16 +33,14 @@ namespace UnityEngine
         {
             JObject prefs = Read();
             prefs[key] = value;
-            string path = Path.Combine(Application.persistentDataPath, "playerprefs.json");
-            File.WriteAllText(path + ".tmp", prefs.ToString(Formatting.Indented));
-            File.Move(path + ".tmp", path, true);
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "playerprefs.json"), prefs.ToString(Formatting.Indented));
         }
 
-        // The stored value when it was stored with the same type, else null.
-        static JToken Get(string key, JTokenType type)
+        // The stored value when it was stored with the same type, else the default.
+        static T Get<T>(string key, JTokenType type, T defaultValue)
         {
             JToken value = Read()[key];
-            return value != null && value.Type == type ? value : null;
+            return value != null && value.Type == type ? value.ToObject<T>() : defaultValue;
         }
 
         public static bool HasKey(string key)
@@ -51,8 +50,7 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "")
         {
-            JToken value = Get(key, JTokenType.String);
-            return value == null ? defaultValue : (string)value;
+            return Get(key, JTokenType.String, defaultValue);
         }
 
         public static void SetString(string key, string value)
@@ -62,8 +60,7 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            JToken value = Get(key, JTokenType.Integer);
-            return value == null ? defaultValue : (int)value;
+            return Get(key, JTokenType.Integer, defaultValue);
         }
 
         public static void SetInt(string key, int value)
@@ -73,8 +70,7 @@ namespace UnityEngine
 
         public static float GetFloat(string key, float defaultValue = 0f)
         {
-            JToken value = Get(key, JTokenType.Float);
-            return value == null ? defaultValue : (float)value;
+            return Get(key, JTokenType.Float, defaultValue);
         }
 
         public static void SetFloat(string key, float value)
@@ -119,21 +115,9 @@ namespace UnityEngine
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
-                List<MemberInfo> members = new List<MemberInfo>();
-                for (Type type = objectType; type != null && type != typeof(object); type = type.BaseType)
-                {
-                    List<MemberInfo> declared = new List<MemberInfo>();
-                    foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if ((field.IsPublic || field.IsDefined(typeof(SerializeField), true)) && !field.IsInitOnly
-                            && !field.IsDefined(typeof(NonSerializedAttribute), true) && Writable(field.FieldType, true))
-                        {
-                            declared.Add(field);
-                        }
-                    }
-                    members.InsertRange(0, declared);
-                }
-                return members;
+                return new List<MemberInfo>(objectType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(field =>
+                    (field.IsPublic || field.IsDefined(typeof(SerializeField), true)) && !field.IsInitOnly
+                    && !field.IsDefined(typeof(NonSerializedAttribute), true) && Writable(field.FieldType, true)));
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
@@ -141,9 +125,9 @@ namespace UnityEngine
                 JsonProperty property = base.CreateProperty(member, memberSerialization);
                 property.Readable = true;
                 property.Writable = true;
-                if (property.PropertyType == typeof(string) || property.PropertyType.IsArray || property.PropertyType.IsGenericType)
+                if (property.PropertyType == typeof(string))
                 {
-                    property.ValueProvider = new EmptyForNull(property.ValueProvider, property.PropertyType);
+                    property.ValueProvider = new EmptyString(property.ValueProvider);
                 }
                 return property;
             }
@@ -159,26 +143,19 @@ namespace UnityEngine
             }
         }
 
-        // Like the engine, writes a null string as "" and a null array or List as [].
-        class EmptyForNull : IValueProvider
+        // Like the engine, writes a null string as "".
+        class EmptyString : IValueProvider
         {
             readonly IValueProvider inner;
-            readonly Type type;
 
-            public EmptyForNull(IValueProvider inner, Type type)
+            public EmptyString(IValueProvider inner)
             {
                 this.inner = inner;
-                this.type = type;
             }
 
             public object GetValue(object target)
             {
-                object value = inner.GetValue(target);
-                if (value != null || type == typeof(string))
-                {
-                    return value ?? string.Empty;
-                }
-                return type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type);
+                return inner.GetValue(target) ?? string.Empty;
             }
 
             public void SetValue(object target, object value)
