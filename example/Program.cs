@@ -62,7 +62,6 @@ public static class Host
     {
         Console.OutputEncoding = Encoding.UTF8;
         ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
-        bool inputDone = false;
         Thread reader = new Thread(() =>
         {
             string line;
@@ -70,7 +69,6 @@ public static class Host
             {
                 lines.Enqueue(line);
             }
-            inputDone = true;
         });
         reader.IsBackground = true;
         reader.Start();
@@ -88,10 +86,6 @@ public static class Host
                 {
                     waitUntil = clock.Elapsed.TotalSeconds + double.Parse(line.Substring(5), CultureInfo.InvariantCulture);
                 }
-                else if (line.Trim() == "show")
-                {
-                    Console.Write(Show());
-                }
                 else
                 {
                     Command(line);
@@ -108,7 +102,6 @@ public static class Host
             }
             Thread.Sleep(Math.Max(0, (int)((now + FrameTime - clock.Elapsed.TotalSeconds) * 1000)));
         }
-        GC.KeepAlive(inputDone);
     }
 
     // One command of the host, given at a frame start.
