@@ -311,6 +311,7 @@ public static class Host
         GameObject popup = Make("popup", ui, false);
         Label("popupText", popup.transform, "New notification");
         Text networkStatus = Label("networkStatus", ui);
+        networkStatus.gameObject.SetActive(false);
         Text utubeDebug = Label("utubeDebug", ui);
         utubeDebug.gameObject.SetActive(false);
 

@@ -269,7 +269,7 @@ public class APIRequestController : MonoBehaviour
 
         string key = _object["data"]["social_links"];
 
-        webkeys.Add(image_id, key);
+        webkeys[image_id] = key;
 
         print("inapirequest");
         //Open Website here.
@@ -283,7 +283,7 @@ public class APIRequestController : MonoBehaviour
 
         TargetObject.transform.GetChild(3).gameObject.GetComponent<LinkHandler>().SetLink(_object["data"]["website_link_title"], _object["data"]["website_link"],image_id);
         print("inapirequest");
-        webkeys.Add(image_id, _object["data"]["website_link"]);
+        webkeys[image_id] = _object["data"]["website_link"];
     }
 
     void SetOtherWebsitelLink(SimpleJSON.JSONObject _object, string image_id)
@@ -291,7 +291,7 @@ public class APIRequestController : MonoBehaviour
         TargetObject.GetComponent<ImageTargetController>().EnableChild(3);
         TargetObject.transform.GetChild(3).gameObject.GetComponent<LinkHandler>().SetLink(_object["data"]["other_website_link_title"], _object["data"]["other_website_link"],image_id);
         print("inapirequest");
-        webkeys.Add(image_id, _object["data"]["other_website_link"]);
+        webkeys[image_id] = _object["data"]["other_website_link"];
 
     }
 

@@ -197,7 +197,7 @@ public class FullScreenVideoController : MonoBehaviour
 
     public void StopVideo()
     {
-       
+        ScanBtnController.instance.OnCloseClicked();
     }
 
     public void PlayPauseButton(bool isPlay)

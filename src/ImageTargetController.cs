@@ -6,9 +6,18 @@ public class ImageTargetController : MonoBehaviour {
     
 
     void Start() {
-
-       
-
+        GetComponent<EasyAR.ImageTargetBehaviour>().TargetFound += OnTargetFound;
+    }
+    void OnTargetFound(string id) {
+        if (!ScanBtnController.instance.canScan)
+            return;
+        if (FullScreenVideoController.instance.videoDataRecord.ContainsKey(id))
+        {
+            ScanBtnController.instance.StopCoroutine(ScanBtnController.instance.cor);
+            FullScreenVideoController.instance.ReScanForVideo(id);
+        }
+        else
+            APIRequestController.instance.RequestApi(id, gameObject);
     }
     public void EnableChild(int _index) {
         allChildern[_index].SetActive(true);

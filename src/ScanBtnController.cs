@@ -108,7 +108,7 @@ public class ScanBtnController : MonoBehaviour {
             FullScreenVideoController.instance.HideLoadingBar();
             if (FullScreenVideoController.isDownloading || APIRequestController.instance.isPreparing)
             {
-                StopCoroutine(FullScreenVideoController.instance.co1);
+                FullScreenVideoController.instance.StopCoroutine(FullScreenVideoController.instance.co1);
                 print("firstcase1");
 
                 if (APIRequestController.instance.reolvecor != null)
@@ -226,6 +226,7 @@ public class ScanBtnController : MonoBehaviour {
     public void ExitPanelButton(bool isYes) {
         if (isYes == true)
         {
+            SessionAndUserRelated.instance.AppEndapi();
         }
         else
         {

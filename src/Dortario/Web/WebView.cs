@@ -47,6 +47,7 @@ namespace Dortario.Web
         public void CallWebView()
         {
             isWebOpen = true;
+            BackBtnController.instance.buttonState = BtnState.webviewState;
             AndroidJavaClass uc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject jo = uc.GetStatic<AndroidJavaObject>("currentActivity");
 
