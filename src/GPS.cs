@@ -40,6 +40,11 @@ public class GPS : MonoBehaviour
     bool isActive = true;
     private void Awake()
     {
+        if (instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
         instance = this;
     }
     // Use this for initialization
