@@ -184,7 +184,7 @@ public class GPS : MonoBehaviour
         }
         else
         {
-            form.AddField("state", "City Data is NULL");
+            form.AddField("city", "City Data is NULL");
         }
 
 
@@ -195,7 +195,7 @@ public class GPS : MonoBehaviour
         }
         else
         {
-            form.AddField("state", "Zip Data is NULL");
+            form.AddField("zip", "Zip Data is NULL");
         }
 
 

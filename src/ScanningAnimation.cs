@@ -17,6 +17,22 @@ public class ScanningAnimation : MonoBehaviour
 
     }
 
+    // Blinks while shown: after start seconds, the text turns off and on every delay seconds.
+    void OnEnable()
+    {
+        GetComponent<Text>().enabled = true;
+        StartCoroutine(Blinking());
+    }
+
+    IEnumerator Blinking()
+    {
+        yield return new WaitForSeconds(start);
+        while (true)
+        {
+            yield return StartCoroutine(Blink());
+        }
+    }
+
     void BlinkOn()
     {
         _text.enabled = true;

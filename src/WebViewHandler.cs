@@ -9,5 +9,6 @@ public class WebViewHandler
 
     public void openURL(string url)
     {
+        Dortario.Web.WebView.instance.OpenWebView(url);
     }
 }

@@ -7,6 +7,6 @@ public class WebViewTestScene : MonoBehaviour {
 
     public void OnButtonClick(string buttonName)
     {
-    
+        new WebViewHandler().openURL(m_url);
     }
 }
