@@ -189,7 +189,7 @@ public class GPS : MonoBehaviour
         }
         else
         {
-            form.AddField("state", "City Data is NULL");
+            form.AddField("city", "City Data is NULL");
         }
 
 
@@ -200,7 +200,7 @@ public class GPS : MonoBehaviour
         }
         else
         {
-            form.AddField("state", "Zip Data is NULL");
+            form.AddField("zip", "Zip Data is NULL");
         }
 
 
