@@ -1,6 +1,7 @@
 // Test helper: starts the stand-in servers once, gives each test a fresh persistent data folder,
 // and builds the host's scenes as the started app does.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -8,23 +9,43 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class AppTest
+public abstract class AppTest : IDisposable
 {
+    readonly TextWriter console = Console.Out;
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter writer;
     static int port;
-    static Thread server;
 
     protected AppTest()
     {
-        if (server == null)
+        writer = TextWriter.Synchronized(output);
+        Console.SetOut(writer);
+        // The app's static state starts as in a new run.
+        SaveLoad.list1 = new List<int>();
+        SaveLoad.list2 = new List<string>();
+        APIRequestController.countdownstatus = false;
+        // A server that fails to start is tried again on another free port.
+        for (int attempt = 0; attempt < 3 && !Listening(); attempt++)
         {
             System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             free.Start();
-            port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            int freePort = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            server = new Thread(() => Program.Main(new[] { port.ToString() }));
+            port = freePort;
+            Thread server = new Thread(() =>
+            {
+                try
+                {
+                    Program.Main(new[] { freePort.ToString() });
+                }
+                catch (Exception e)
+                {
+                    console.WriteLine("server failed: " + e.Message);
+                }
+            });
             server.IsBackground = true;
             server.Start();
-            for (int i = 0; i < 100 && !Listening(); i++)
+            for (int i = 0; i < 50 && server.IsAlive && !Listening(); i++)
             {
                 Thread.Sleep(100);
             }
@@ -34,6 +55,30 @@ public abstract class AppTest
         Environment.SetEnvironmentVariable("REACHABILITY", null);
         string folder = Path.Combine(Path.GetTempPath(), "apptest-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+    }
+
+    // What the app and the servers (from their own threads) have printed during the test.
+    protected string Log
+    {
+        get { lock (writer) { return output.ToString(); } }
+    }
+
+    protected void ClearLog()
+    {
+        lock (writer)
+        {
+            output.GetStringBuilder().Clear();
+        }
+    }
+
+    protected int Count(string part)
+    {
+        return Log.Split(part).Length - 1;
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
     }
 
     static bool Listening()

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -42,19 +41,9 @@ public class ContactTests : AppTest
         StartMain();
         Host.Command("send SettingPanelController OnContactUsClicked");
         Until(() => !string.IsNullOrEmpty(SessionAndUserRelated.instance.UNIQUE_USER_ID));
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            Submit("me@mail.com", "", "Hi", "Hello");
-            Until(() => Find<Text>("screenMsg").text != string.Empty);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("device_id=" + Uri.EscapeDataString(SessionAndUserRelated.instance.UNIQUE_USER_ID) + "&emailid=me%40mail.com", output.ToString());
+        Submit("me@mail.com", "", "Hi", "Hello");
+        Until(() => Find<Text>("screenMsg").text != string.Empty);
+        Assert.Contains("device_id=" + Uri.EscapeDataString(SessionAndUserRelated.instance.UNIQUE_USER_ID) + "&emailid=me%40mail.com", Log);
         Assert.Equal("Thanks to contact us ! Our team will get back to you shortly.", Find<Text>("screenMsg").text);
         Assert.Equal(Color.green, Find<Text>("screenMsg").color);
         Host.Frames(0.6f);

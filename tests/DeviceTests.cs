@@ -9,7 +9,7 @@ using UnityEngine.Video;
 using Xunit;
 using static DG.Tweening.DOTweenCYInstruction;
 
-public class DeviceTests : LoggedTest
+public class DeviceTests : AppTest
 {
     [Fact]
     public void LocationIsPostedOncePerNewCityKeptAcrossRuns()

@@ -6,32 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Reads what the app and the servers print; the app's static lists start empty, as in a new run.
-public abstract class LoggedTest : AppTest, IDisposable
-{
-    readonly TextWriter console = Console.Out;
-    readonly StringWriter text = new StringWriter();
-    readonly TextWriter writer;
-
-    protected LoggedTest()
-    {
-        writer = TextWriter.Synchronized(text);
-        Console.SetOut(writer);
-        SaveLoad.list1 = new List<int>();
-        SaveLoad.list2 = new List<string>();
-    }
-
-    protected string Log
-    {
-        get { lock (writer) { return text.ToString(); } }
-    }
-
-    protected int Count(string part) => Log.Split(part).Length - 1;
-
-    public void Dispose() => Console.SetOut(console);
-}
-
-public class NotificationTests : LoggedTest
+public class NotificationTests : AppTest
 {
     static List<string> Stored() => JsonUtility.FromJson<Data>(PlayerPrefs.GetString("Notification")).allNotificatio.ConvertAll(n => n.id + ":" + n.imgid);
 

@@ -7,37 +7,8 @@ using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
 
-public class ScanTests : AppTest, IDisposable
+public class ScanTests : AppTest
 {
-    readonly TextWriter console = Console.Out;
-    readonly StringWriter log = new StringWriter();
-
-    public ScanTests()
-    {
-        Console.SetOut(log);
-        // A fresh start of the app.
-        APIRequestController.countdownstatus = false;
-    }
-
-    public void Dispose()
-    {
-        Console.SetOut(console);
-    }
-
-    // The backend writes to the log from its own threads, through Console's synchronized writer.
-    string Log(bool clear = false)
-    {
-        lock (Console.Out)
-        {
-            string text = log.ToString();
-            if (clear)
-            {
-                log.GetStringBuilder().Clear();
-            }
-            return text;
-        }
-    }
-
     static bool Shown(string name)
     {
         return GameObject.Find(name) != null;
@@ -157,7 +128,7 @@ public class ScanTests : AppTest, IDisposable
         Assert.False(Shown("utubeDebug"));
         Assert.True(Video.isPlaying);
         Assert.Equal("3.mp4", Path.GetFileName(Video.url));
-        Assert.Contains("GET /media/clip.mp4", Log());
+        Assert.Contains("GET /media/clip.mp4", Log);
         Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
     }
 
@@ -182,18 +153,18 @@ public class ScanTests : AppTest, IDisposable
         for (int i = 0; i < markers.Length; i++)
         {
             Scan(markers[i]);
-            Until(() => Log().Contains("WebView " + urls[i]));
+            Until(() => Log.Contains("WebView " + urls[i]));
             Assert.True(Shown("LinkHandler"));
             if (i == 0)
             {
                 Host.Command("send LinkHandler OnClick");
-                Assert.Contains("OpenURL " + urls[i], Log());
+                Assert.Contains("OpenURL " + urls[i], Log);
             }
             // The user closes the web view with its own button, or with the back key.
             Host.Command(i % 2 == 0 ? "closeweb" : "key escape");
             Host.Frame();
             AssertScanner();
-            Log(true);
+            ClearLog();
             Host.Frames(2.1f);
         }
     }
@@ -235,7 +206,7 @@ public class ScanTests : AppTest, IDisposable
         Host.Command("send ScanBtnController OnCloseClicked");
         Host.Command("send ScanBtnController ExitPanelButton true");
         Host.Frames(0.1f);
-        Assert.Contains("session " + SessionAndUserRelated.instance.USER_SESSION_ID + " closed", Log());
+        Assert.Contains("session " + SessionAndUserRelated.instance.USER_SESSION_ID + " closed", Log);
         Assert.True(Player.hasQuit);
     }
 

@@ -102,12 +102,8 @@ public class ScreenTests : AppTest
             Host.Command("send SettingPanelController " + back);
             Assert.True(Active("settingPanel") && !panel.activeSelf);
         }
-        System.IO.StringWriter output = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(output);
         Host.Command("send SettingPanelController OpenUrl");
-        System.Console.SetOut(console);
-        Assert.Contains("OpenURL http://portal.example/", output.ToString());
+        Assert.Contains("OpenURL http://portal.example/", Log);
         Host.Command("send SettingPanelController OnSettingClose");
         Assert.False(Paused() || Active("settingPanel"));
         Assert.True(Active("scanBtn") && Active("crossbutton") && Active("settingBtn"));
