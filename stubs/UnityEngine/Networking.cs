@@ -126,6 +126,7 @@ namespace UnityEngine.Networking
         byte[] body;
         bool sent;
         volatile bool done;
+        int doneFrame;
         long status;
         string failure;
         long bytesRead;
@@ -168,7 +169,8 @@ namespace UnityEngine.Networking
 
         // The URL as given (not routed).
         public string url { get; private set; }
-        public bool isDone { get { return done; } }
+        // As in the engine, a request is done at the earliest in the frame after the one it was sent in.
+        public bool isDone { get { return done && Time.frameCount > doneFrame; } }
         public bool isNetworkError { get { return done && status == 0; } }
         public bool isHttpError { get { return done && status >= 400; } }
         public long responseCode { get { return done ? status : 0; } }
@@ -258,6 +260,7 @@ namespace UnityEngine.Networking
             {
                 handler.received = data;
             }
+            doneFrame = Time.frameCount;
             done = true;
         }
     }
