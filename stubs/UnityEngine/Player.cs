@@ -485,7 +485,7 @@ namespace UnityEngine
                 }
                 object current = top.Current;
                 IEnumerator nested = current as IEnumerator;
-                if (nested != null && top != nested && !(top is CustomYieldInstruction))
+                if (nested != null)
                 {
                     coroutine.stack.Push(nested);
                     continue;
