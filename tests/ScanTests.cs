@@ -164,6 +164,14 @@ public class ScanTests : AppTest
             Host.Command(i % 2 == 0 ? "closeweb" : "key escape");
             Host.Frame();
             AssertScanner();
+            if (i % 2 == 0)
+            {
+                // One back press on the main screen shows the exit panel.
+                Host.Command("key escape");
+                Host.Frame();
+                Assert.True(Shown("exitPanel"));
+                ScanBtnController.instance.ExitPanelButton(false);
+            }
             ClearLog();
             Host.Frames(2.1f);
         }

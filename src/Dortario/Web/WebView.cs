@@ -12,6 +12,7 @@ namespace Dortario.Web
         public void CallBack(string message)
         {
             StartCoroutine(EnableWebVIew());
+            BackBtnController.instance.buttonState = BtnState.MainScreen;
             APIRequestController.countdownstatus = false;
             Debug.Log("canscanstatus" + ScanBtnController.instance.canScan);
             ScanBtnController.instance.settingBtn.SetActive(true);
