@@ -16,6 +16,7 @@ using System.Threading;
 using Dortario.Web;
 using EasyAR;
 using Firebase.Messaging;
+using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
@@ -149,6 +150,18 @@ public static class Host
                 message.Data = new Dictionary<string, string>();
                 message.Data["payload"] = opened ? json.Substring(0, json.Length - 7) : json;
                 FirebaseMessaging.Deliver(message);
+                break;
+            case "native":
+                // Notifications kept by the phone: Android hands an array, iOS an object.
+                JSONNode native = JSON.Parse(line.Trim().Substring(6));
+                if (native.AsArray != null)
+                {
+                    FarebaseMassegeController.instance.GetNotificationDataFromNative(native.AsArray);
+                }
+                else
+                {
+                    FarebaseMassegeController.instance.GetNotificationDataFromNativeIOS(native.AsObject);
+                }
                 break;
             case "closeweb":
                 AndroidJavaObject.CloseWebView();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -99,8 +98,8 @@ public class NotificationTests : AppTest
         Until(() => PlayerPrefs.GetString("Notification").Contains("\"3\""));
         Assert.Equal(1, Count("GET /get_my_notification"));
         Assert.Equal(new List<string> { "2:", "1:3" }, Stored());
-        fcm.GetNotificationDataFromNative(JSON.Parse("[{\"id\":\"2\",\"title\":\"Welcome\",\"content\":\"Hi\"},{\"id\":\"9\",\"title\":\"Sale\",\"content\":\"Today\"}]").AsArray);
-        fcm.GetNotificationDataFromNativeIOS(JSON.Parse("{\"data\":[{\"unique_id\":\"9\",\"Notif_title\":\"Sale\",\"Notif_content\":\"Today\"},{\"unique_id\":\"10\",\"Notif_title\":\"News\",\"Notif_content\":\"Read\"}]}").AsObject);
+        Host.Command("native [{\"id\":\"2\",\"title\":\"Welcome\",\"content\":\"Hi\"},{\"id\":\"9\",\"title\":\"Sale\",\"content\":\"Today\"}]");
+        Host.Command("native {\"data\":[{\"unique_id\":\"9\",\"Notif_title\":\"Sale\",\"Notif_content\":\"Today\"},{\"unique_id\":\"10\",\"Notif_title\":\"News\",\"Notif_content\":\"Read\"}]}");
         Host.Frame();
         Assert.Equal(new List<string> { "2:", "1:3", "9:", "10:" }, Stored());
         Assert.Equal(4, fcm.container.childCount);
