@@ -117,14 +117,14 @@ public class ContactUsRelated : MonoBehaviour
         subject.text = string.Empty;
         massge.text = string.Empty;
         yield return new WaitForSeconds(3f);
-        subject.colors = new ColorBlock();
-        massge.colors = new ColorBlock();
+        subject.colors = ColorBlock.defaultColorBlock;
+        massge.colors = ColorBlock.defaultColorBlock;
         screenMsg.text = string.Empty;
     }
 
     public bool IsValidEmail(string emailaddress)
     {
-        Regex r = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+        Regex r = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         Match m = r.Match(emailaddress);
         return m.Success;
     }

@@ -25,7 +25,11 @@ public class CountdownTimerTest : MonoBehaviour
 
     public void StartCountdown()
     {
-        // Every call starts another coroutine; cor keeps only the newest.
+        // A running countdown is stopped first, so only the new one counts.
+        if (cor != null)
+        {
+            StopCoroutine(cor);
+        }
         cor = StartCoroutine(StartCountdown(120));
         
     }

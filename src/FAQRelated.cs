@@ -64,11 +64,10 @@ public class FAQRelated : MonoBehaviour
 
     public void BackFromFAQ()
     {
-        // Items are only hidden, not destroyed, so a later SetUpFAQPanel adds a further full set
-        // beside them.
+        // Items are destroyed, so a later SetUpFAQPanel builds the only set.
         for (int _i = 0; _i < faqItemsContainer.childCount; _i++)
         {
-            faqItemsContainer.GetChild(_i).gameObject.SetActive(false);
+            Destroy(faqItemsContainer.GetChild(_i).gameObject);
         }
 
         gameObject.SetActive(false);

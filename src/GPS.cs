@@ -8,6 +8,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json.Linq;
 using SimpleJSON;
 using UnityEngine;
@@ -101,12 +102,13 @@ public class GPS : MonoBehaviour
         {
             latitude = Input.location.lastData.latitude;
             longitude = Input.location.lastData.longitude;
+            Input.location.Stop();
             print(longitude);
             print(latitude);
 
             // %2C is a URL-encoded comma that separates the latitude, longitude and third value of
-            // prox, and maxresults=1 asks for a single address.
-            string locationURl = "https://reverse.geocoder.api.here.com/6.2/reversegeocode.json?prox=" + latitude + "%2C" + longitude + "%2C250&mode=retrieveAddresses&maxresults=1" +
+            // prox, and maxresults=1 asks for a single address. The numbers always use a dot.
+            string locationURl = "https://reverse.geocoder.api.here.com/6.2/reversegeocode.json?prox=" + latitude.ToString(CultureInfo.InvariantCulture) + "%2C" + longitude.ToString(CultureInfo.InvariantCulture) + "%2C250&mode=retrieveAddresses&maxresults=1" +
                                    "&gen=9&app_id=YOUR_HERE_APP_ID&app_code=YOUR_HERE_APP_CODE";
 
             // The log cuts the URL before &app_id=, so the credentials are not printed.
@@ -131,11 +133,11 @@ public class GPS : MonoBehaviour
                         // which drops the ,\" before it and everything after it, and closing
                         // brackets are appended so the rest parses. For example, text ending
                         // ...},\"AdditionalData\":[...] keeps everything up to ...} and gains
-                        // }}}]}]}}.
+                        // }}}]}]}}. Text without the key, as when no address is found, is kept whole.
                         int indexToRemove = dataToParse.IndexOf("AdditionalData");
                         print("newdatacount" + indexToRemove);
-                        string newData = dataToParse.Substring(0, indexToRemove - 2);
-                        string newData2 = newData + "}}}]}]}}";
+                        string newData = indexToRemove < 0 ? dataToParse : dataToParse.Substring(0, indexToRemove - 2);
+                        string newData2 = indexToRemove < 0 ? newData : newData + "}}}]}]}}";
                         print("SS" + newData2);
 
                         {
@@ -204,8 +206,8 @@ public class GPS : MonoBehaviour
         }
 
 
-        form.AddField("lng", longitude.ToString());
-        form.AddField("lat", latitude.ToString());
+        form.AddField("lng", longitude.ToString(CultureInfo.InvariantCulture));
+        form.AddField("lat", latitude.ToString(CultureInfo.InvariantCulture));
 
 
         // The device id comes from SessionAndUserRelated.UNIQUE_USER_ID.

@@ -35,9 +35,9 @@ public class NetworkReachability1 : MonoBehaviour
     }
 
     /// <summary>
-    /// Checks the Ping once per frame. isDone counts as reachable, and more than 10 seconds of
-    /// level time without it counts as no network. Start runs it once, so counterConnectivity keeps
-    /// that first result.
+    /// Checks the Ping once per frame. isDone with a time of 0 or more counts as reachable, and
+    /// more than 10 seconds of level time without it counts as no network. Start runs it once, so
+    /// counterConnectivity keeps that first result.
     /// </summary>
     internal IEnumerator CheckConnection(string url)
     {
@@ -51,8 +51,8 @@ public class NetworkReachability1 : MonoBehaviour
         while (true)
         {
             internetAvailableText = "Checking network...";
-            // Able to ping.
-            if (ping.isDone)
+            // Able to ping (a failed ping is done with a time of -1).
+            if (ping.isDone && ping.time >= 0)
             {
                 internetAvailableText = "Network available.";
                 counterConnectivity = 1;

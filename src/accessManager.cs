@@ -1,11 +1,11 @@
 /*
- * Receives an access token string and only writes it to the log.
+ * Receives an access token string and only logs that it came, without the token itself.
  */
 using UnityEngine;
 
 public class accessManager : MonoBehaviour {
     public void OnAccessToken(string accessToken)
     {
-        Debug.Log("Message Received!!!! :" + accessToken);
+        Debug.Log("Message Received!!!!");
     }
 }

@@ -50,6 +50,7 @@ public class ContactTests : AppTest
         Assert.Equal(string.Empty, Find<InputField>("email").text + Find<InputField>("subject").text + Find<InputField>("massge").text);
         Host.Frames(3f);
         Assert.Equal(string.Empty, Find<Text>("screenMsg").text);
+        Assert.Equal(Color.white, Find<InputField>("subject").colors.normalColor);
     }
 
     [Fact]

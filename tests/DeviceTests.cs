@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using DG.Tweening;
 using EasyAR;
 using UnityEngine;
@@ -15,6 +17,9 @@ public class DeviceTests : AppTest
     public void LocationIsPostedOncePerNewCityKeptAcrossRuns()
     {
         Environment.SetEnvironmentVariable("LOCATION", "35.68,139.76");
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
         StartMain();
         Until(() => Log.Contains("POST /saveuserlocation"));
         Assert.Contains("form: state=Tokyo&city=Tokyo&zip=100-0001&lng=139.76&lat=35.68&deviceid=" + SessionAndUserRelated.instance.UNIQUE_USER_ID + "\n", Log);
@@ -30,7 +35,7 @@ public class DeviceTests : AppTest
     }
 
     [Fact]
-    public void LocationOffOrFailingEndsQuietlyAndMissingCityOrZipSendPlaceholders()
+    public void LocationOffOrFailingEndsQuietlyAndNoAddressOrMissingCityOrZipSendPlaceholders()
     {
         StartMain();
         Environment.SetEnvironmentVariable("LOCATION", "nowhere");
@@ -38,10 +43,15 @@ public class DeviceTests : AppTest
         Host.Frames(2f);
         Assert.Contains("user has not enabled gps", Log);
         Assert.Contains("device loaction not detected", Log);
-        GPS.instance.ConvertToJsonObj("{\"Response\":{\"View\":[{\"Result\":[{\"Location\":{\"Address\":{\"State\":\"Tokyo\"}}}]}]}}", "");
-        Until(() => Log.Contains("POST /saveuserlocation"));
-        Assert.Contains("form: state=Tokyo&city=City%20Data%20is%20NULL&zip=Zip%20Data%20is%20NULL&", Log);
         Assert.DoesNotContain("reversegeocode", Log);
+        Environment.SetEnvironmentVariable("LOCATION", "0,-30");
+        StartMain();
+        Until(() => Log.Contains("POST /saveuserlocation"));
+        Assert.Contains("form: state=State%20Data%20is%20NULL&city=City%20Data%20is%20NULL&zip=Zip%20Data%20is%20NULL&lng=-30&lat=0&", Log);
+        SaveLoad.list2.Clear();
+        GPS.instance.ConvertToJsonObj("{\"Response\":{\"View\":[{\"Result\":[{\"Location\":{\"Address\":{\"State\":\"Tokyo\"}}}]}]}}", "");
+        Until(() => Count("POST /saveuserlocation") == 2);
+        Assert.Contains("form: state=Tokyo&city=City%20Data%20is%20NULL&zip=Zip%20Data%20is%20NULL&", Log);
     }
 
     static int NetworkValue() => (int)typeof(NetworkReachability1).GetField("networkvalue", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(NetworkReachability1.instance);
@@ -60,6 +70,7 @@ public class DeviceTests : AppTest
         Environment.SetEnvironmentVariable("REACHABILITY", "carrier");
         Environment.SetEnvironmentVariable("APP_SERVER", "http://127.0.0.1:1");
         StartMain();
+        Thread.Sleep(300);
         Host.Frames(10.5f);
         Assert.Equal("Network Connected but not reachable..", NetworkReachability1.instance.networkStatus.text);
         Assert.Equal(12, NetworkValue());
@@ -115,8 +126,10 @@ public class DeviceTests : AppTest
     {
         StartMain();
         Find<CountdownTimerTest>("CountdownTimerTest").StartCountdown();
+        Find<CountdownTimerTest>("CountdownTimerTest").StartCountdown();
         Host.Frames(1.05f);
         Assert.Contains("Countdown: 1:59\n", Log);
+        Assert.DoesNotContain("Countdown: 1:58", Log);
         Host.Frames(62f);
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("Countdown: 1:0\n", Log);
@@ -168,7 +181,8 @@ public class DeviceTests : AppTest
         EasyARBehaviour.instance.Initialize();
         Assert.Equal(1, Count("EasyAR initialised"));
         Host.Command("send accessManager OnAccessToken token-1");
-        Assert.Contains("Message Received!!!! :token-1", Log);
+        Assert.Contains("Message Received!!!!", Log);
+        Assert.DoesNotContain("token-1", Log);
         GameObject error = SimpleCloudHandler.instance.errorHandlerObject;
         error.SetActive(true);
         Host.Command("send errorHandlerObject OnOKClicked");

@@ -133,7 +133,9 @@ public class ScreenTests : AppTest
         Host.Command("send faqPanel BackFromFaqDetails");
         Assert.False(Active("faqDetailsPanel"));
         Host.Command("send faqPanel BackFromFAQ");
-        Assert.False(Active("faqPanel") || items.GetChild(0).gameObject.activeSelf);
+        Host.Frame();
+        Assert.False(Active("faqPanel"));
+        Assert.Equal(0, items.childCount);
     }
 
     static void OpenNotificationDetails()

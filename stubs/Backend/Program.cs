@@ -185,9 +185,14 @@ public class Program
             return;
         }
 
-        // Nearest by plain distance on lat/lng.
+        // Nearest by plain distance on lat/lng; farther than one degree from every city is no address.
         JToken nearest = data["cities"].OrderBy(city =>
             Math.Pow((double)city["lat"] - lat, 2) + Math.Pow((double)city["lng"] - lng, 2)).First();
+        if (Math.Pow((double)nearest["lat"] - lat, 2) + Math.Pow((double)nearest["lng"] - lng, 2) > 1)
+        {
+            SendJson(response, 200, new { Response = new { View = new object[0] } });
+            return;
+        }
 
         // AdditionalData must stay the last key of Address: the app cuts the text just before it.
         var address = new

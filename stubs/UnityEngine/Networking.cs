@@ -66,7 +66,8 @@ namespace UnityEngine
     }
 
     // Never contacts the address given: it answers once a TCP connection to APP_SERVER's host and
-    // port opens (tried in the background for 15 seconds). Without APP_SERVER it never answers.
+    // port opens. A refused connection, or none within 5 seconds, ends it as a failed ping, done with
+    // a time of -1. Without APP_SERVER it never answers.
     public class Ping
     {
         volatile bool done;
@@ -84,28 +85,26 @@ namespace UnityEngine
 
         public string ip { get; private set; }
         public bool isDone { get { return done; } }
-        // Milliseconds until the answer; -1 before it.
+        // Milliseconds until the answer; -1 before it, or when it failed.
         public int time { get { return done ? elapsed : -1; } }
 
         async Task Knock(string host, int port)
         {
-            for (Stopwatch clock = Stopwatch.StartNew(); clock.Elapsed < TimeSpan.FromSeconds(15); await Task.Delay(250))
+            Stopwatch clock = Stopwatch.StartNew();
+            elapsed = -1;
+            try
             {
-                try
+                using (TcpClient client = new TcpClient())
+                using (CancellationTokenSource timeout = new CancellationTokenSource(TimeSpan.FromSeconds(5)))
                 {
-                    using (TcpClient client = new TcpClient())
-                    using (CancellationTokenSource timeout = new CancellationTokenSource(TimeSpan.FromSeconds(5)))
-                    {
-                        await client.ConnectAsync(host, port, timeout.Token);
-                    }
-                    elapsed = (int)clock.ElapsedMilliseconds;
-                    done = true;
-                    return;
+                    await client.ConnectAsync(host, port, timeout.Token);
                 }
-                catch (Exception)
-                {
-                }
+                elapsed = (int)clock.ElapsedMilliseconds;
             }
+            catch (Exception)
+            {
+            }
+            done = true;
         }
     }
 }

@@ -15,6 +15,9 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color normalColor;
+
+        // The colours a selectable has when the scene sets none.
+        public static ColorBlock defaultColorBlock { get { return new ColorBlock { normalColor = Color.white }; } }
     }
 
     public class Graphic : Behaviour
@@ -50,7 +53,7 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        public ColorBlock colors;
+        public ColorBlock colors = ColorBlock.defaultColorBlock;
     }
 
     public class Button : Selectable
