@@ -124,7 +124,7 @@ public class FarebaseMassegeController : MonoBehaviour
             print("OnMessageReceived2");
 
 
-
+            payloadData = string.Empty;
             foreach (KeyValuePair<string, string> pair in e.Message.Data)
             {
                 print("Now you can access the key and value both separately from this attachStat as:");
@@ -305,7 +305,7 @@ public class FarebaseMassegeController : MonoBehaviour
         }
         else
         {
-            for (int i = data.allNotificatio.Count - 1; i >= data.allNotificatio.Count - 21; i--)
+            for (int i = data.allNotificatio.Count - 1; i >= data.allNotificatio.Count - 20; i--)
             {
 
 
@@ -438,7 +438,16 @@ public class FarebaseMassegeController : MonoBehaviour
 
             yield return wwwimage;
 
-            SaveTextureToFile(wwwimage.texture, not1.imgid);
+            // A failed download keeps the notification without its image.
+            if (wwwimage.error == null)
+            {
+                SaveTextureToFile(wwwimage.texture, not1.imgid);
+            }
+            else
+            {
+                not1.imgid = string.Empty;
+            }
+            wwwimage.Dispose();
 
             string savedData = PlayerPrefs.GetString("Notification", "NODATA");
             Data data = new Data();
@@ -756,17 +765,17 @@ public class FarebaseMassegeController : MonoBehaviour
                 print("prevData.allNotificatio>20");
                 int j = prevData.allNotificatio.Count - 1;
                 print("1  " + j);
-                for (; j >= prevData.allNotificatio.Count - 21; j--)
+                for (; j >= 0; j--)
                 {
 
-                    if (a.Equals(prevData.allNotificatio[j].id))
+                    if (a == prevData.allNotificatio[j].id)
                     {
                         break;
 
                     }
 
                 }
-                if (j == prevData.allNotificatio.Count - 22)
+                if (j == -1)
                 {
                     if (backhanddata.allNotificatio[i].imgid == null)
                     {
@@ -795,7 +804,7 @@ public class FarebaseMassegeController : MonoBehaviour
 
                 for (; k >= 0; k--)
                 {
-                    if (a.Equals(prevData.allNotificatio[k].id))
+                    if (a == prevData.allNotificatio[k].id)
                     {
                         break;
 
@@ -890,17 +899,17 @@ public class FarebaseMassegeController : MonoBehaviour
                 print("prevData.allNotificatio>20");
                 int j = prevData.allNotificatio.Count - 1;
                 print("1  " + j);
-                for (; j >= prevData.allNotificatio.Count - 21; j--)
+                for (; j >= 0; j--)
                 {
 
-                    if (a.Equals(prevData.allNotificatio[j].id))
+                    if (a == prevData.allNotificatio[j].id)
                     {
                         break;
 
                     }
 
                 }
-                if (j == prevData.allNotificatio.Count - 22)
+                if (j == -1)
                 {
                     if (backhanddata.allNotificatio[i].imgid == null)
                     {
@@ -929,7 +938,7 @@ public class FarebaseMassegeController : MonoBehaviour
 
                 for (; k >= 0; k--)
                 {
-                    if (a.Equals(prevData.allNotificatio[k].id))
+                    if (a == prevData.allNotificatio[k].id)
                     {
                         break;
 

@@ -138,6 +138,12 @@ public class FullScreenVideoController : MonoBehaviour
             {
                 print("wwwwdone");
             }
+            // A failed download writes no file and ends as the close button does.
+            if (www.error != null)
+            {
+                StopVideo();
+                yield break;
+            }
             File.WriteAllBytes(videoPath, www.bytes);
             print("writedone");
             yield return null;

@@ -21,7 +21,9 @@ public class ImageHandler : MonoBehaviour
         WWW www = new WWW(_url);
         yield return www;
 
-        LoadImage(www.texture);
+        if (www.error == null)
+            LoadImage(www.texture);
+        www.Dispose();
     }
 
     void LoadImage(Texture _texture)
@@ -54,10 +56,18 @@ public class ImageHandler : MonoBehaviour
             print("imageurl texture 2");
             yield return www;
             print("texture" + www.texture);
-            textureList.Add(www.texture);
+            // A failed download adds no image.
+            if (www.error == null)
+                textureList.Add(www.texture);
+            www.Dispose();
         }
 
         index = 0;
+        if (textureList.Count == 0)
+        {
+            loading.SetActive(false);
+            yield break;
+        }
       
         print("Here 4");
         LoadNewImage(0);

@@ -59,7 +59,7 @@ public class VideoPlayerController : MonoBehaviour {
             yield return new WaitForSeconds(0.1f);
 
         }
-        isVideoDownloaded = true;
+        isVideoDownloaded = www.error == null;
     }
 
     IEnumerator DownloadVideo(string _videoUrl,string _videoName)
@@ -73,11 +73,18 @@ public class VideoPlayerController : MonoBehaviour {
             {
                 yield return www;
             }
+            // A failed download writes no file, and the loading text shows the error.
+            if (www.error != null)
+            {
+                loadingController.SetText(www.error);
+                yield break;
+            }
 
             System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, _videoName), www.bytes);
 
            
         }
+        isVideoDownloaded = true;
         PlayFromLocal(System.IO.Path.Combine(Application.persistentDataPath, _videoName));
     }
 

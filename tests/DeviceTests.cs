@@ -94,6 +94,9 @@ public class DeviceTests : AppTest
         VideoPlayerController video = Find<VideoPlayerController>("VideoPlayerController");
         VideoPlayer player = video.GetComponent<VideoPlayer>();
         AudioSource audio = video.GetComponent<AudioSource>();
+        video.PlayClip(Host.Server + "/media/none.mp4", "2.mp4");
+        Until(() => video.loadingWithText.GetComponent<LoadingController>().loadingText.text.Contains("404"));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "2.mp4")));
         video.PlayClip(Host.Server + "/media/clip.mp4", "2.mp4");
         Host.Frame();
         Assert.EndsWith("%", video.loadingWithText.GetComponent<LoadingController>().loadingText.text);
@@ -119,6 +122,14 @@ public class DeviceTests : AppTest
         Assert.True(player.clip == clip && player.isPlaying);
         target.DesableChild(0);
         Assert.False(video.gameObject.activeSelf);
+        StartMain();
+        Find<ImageTargetController>("ImageTarget").EnableChild(0);
+        video = Find<VideoPlayerController>("VideoPlayerController");
+        video.PlayClip(Host.Server + "/media/clip.mp4", "2.mp4");
+        Until(() => video.FullScnBtn.activeSelf);
+        Host.Command(send + "PauseClip");
+        Host.Command(send + "PlayClipBtn");
+        Assert.True(video.GetComponent<Renderer>().enabled && !video.loadingWithText.activeSelf);
     }
 
     [Fact]

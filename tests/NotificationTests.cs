@@ -57,22 +57,27 @@ public class NotificationTests : AppTest
         Assert.Equal(5, Details().img_discp.texture.width);
     }
 
-    [Fact]
-    public void OverTwentyShowNewestFirstCappedAndReadIdsAreKept()
+    static void StoreTwentyFive(int first)
     {
-        Environment.SetEnvironmentVariable("APP_SERVER", "http://127.0.0.1:1");
         Data data = new Data();
-        for (int i = 1; i <= 25; i++)
+        for (int i = first; i < first + 25; i++)
         {
             data.allNotificatio.Add(new Notification { id = i.ToString(), title = "Title " + i, massege = "Message " + i, imgid = "" });
         }
         PlayerPrefs.SetString("Notification", JsonUtility.ToJson(data));
+    }
+
+    [Fact]
+    public void OverTwentyShowNewestFirstCappedAndReadIdsAreKept()
+    {
+        Environment.SetEnvironmentVariable("APP_SERVER", "http://127.0.0.1:1");
+        StoreTwentyFive(1);
         SaveLoad.Save(new List<int> { 25 }, new List<string>());
         StartMain();
         Host.Command("send SettingPanelController OnClickNotificationPanel");
         Host.Frame();
-        Assert.Equal(21, FarebaseMassegeController.instance.container.childCount);
-        Assert.Equal(new[] { 25, 24, 5 }, new[] { Item(0).id, Item(1).id, Item(20).id });
+        Assert.Equal(20, FarebaseMassegeController.instance.container.childCount);
+        Assert.Equal(new[] { 25, 24, 6 }, new[] { Item(0).id, Item(1).id, Item(19).id });
         Assert.Equal(new[] { FontStyle.Normal, FontStyle.Bold }, new[] { Item(0).title.fontStyle, Item(1).title.fontStyle });
         Item(1).OnClickNotificationItems();
         Assert.Equal(FontStyle.Normal, Item(1).title.fontStyle);
@@ -104,5 +109,23 @@ public class NotificationTests : AppTest
         Assert.Equal(new List<string> { "2:", "1:3", "9:", "10:" }, Stored());
         Assert.Equal(4, fcm.container.childCount);
         Assert.Equal(10, Item(0).id);
+    }
+
+    [Fact]
+    public void OverTwentyStoredAFetchInANewRunAddsNoDuplicatesAndANativeRecordWithoutIdIsKept()
+    {
+        StoreTwentyFive(11);
+        StartMain();
+        FarebaseMassegeController.instance.NotificationHandling();
+        Until(() => Stored().Count == 27);
+        StartMain();
+        FarebaseMassegeController.instance.NotificationHandling();
+        Until(() => Count("GET /get_my_notification") == 2);
+        Host.Frames(1f);
+        Assert.Equal(27, Stored().Count);
+        Host.Command("native [{\"title\":\"No id\",\"content\":\"Hi\"}]");
+        Host.Frame();
+        Assert.Equal(28, Stored().Count);
+        Assert.Equal("No id", Item(0).title.text);
     }
 }

@@ -85,6 +85,10 @@ public class ScanTests : AppTest
         Assert.False(Find<Button>("leftBtn").interactable);
         Host.Frames(11f);
         Assert.False(Shown("countdownText"));
+        ImageHandler gallery = Find<ImageHandler>("ImageHandler");
+        gallery.LoadImageList(SimpleJSON.JSON.Parse("{\"data\":{\"display_image_details\":[{\"display_image_url\":\"" + Host.Server + "/media/none.png\"},{\"display_image_url\":\"" + Host.Server + "/media/gallery2.png\"}]}}").AsObject);
+        Until(() => Host.Show().Contains("image image 8x6"));
+        Assert.Single(gallery.textureList);
     }
 
     [Fact]
@@ -115,6 +119,11 @@ public class ScanTests : AppTest
         Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
         Host.Frames(11f);
         Assert.False(Shown("countdownText") || Shown("scanBtn"));
+        Host.Command("send ScanBtnController OnCloseClicked");
+        FullScreenVideoController.instance.PlayFullScreenVideo(Host.Server + "/media/none.mp4", "9", "9");
+        Until(() => Shown("scanBtn"));
+        AssertScanner();
+        Assert.False(Shown("loadingBar") || File.Exists(Path.Combine(Application.persistentDataPath, "9.mp4")));
     }
 
     [Fact]
