@@ -7,7 +7,6 @@
  */
 using UnityEngine;
 using Dortario.Web;
-using UnityEngine;
 using UnityEngine.UI;
 
 

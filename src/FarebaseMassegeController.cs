@@ -158,7 +158,7 @@ public class FarebaseMassegeController : MonoBehaviour
 
             if (O["title"] != null)
             {
-                not1.title = (string)O["title"];
+                not1.title = O["title"];
 
             }
             else
@@ -167,7 +167,7 @@ public class FarebaseMassegeController : MonoBehaviour
             }
             if (O["body"] != null)
             {
-                not1.massege = (string)O["body"];
+                not1.massege = O["body"];
 
             }
             else
@@ -176,7 +176,7 @@ public class FarebaseMassegeController : MonoBehaviour
             }
             if (O["dt"]["notification_id"] != null)
             {
-                not1.id = (string)O["dt"]["notification_id"];
+                not1.id = O["dt"]["notification_id"];
 
             }
             else
@@ -185,7 +185,7 @@ public class FarebaseMassegeController : MonoBehaviour
             }
             if (O["dt"]["trigger_id"] != null)
             {
-                img_id = (string)O["dt"]["trigger_id"];
+                img_id = O["dt"]["trigger_id"];
 
                 StartCoroutine(DownloadImage(img_id, not1, 0));
 
@@ -352,7 +352,7 @@ public class FarebaseMassegeController : MonoBehaviour
             }
         }
 
-        PlayerPrefs.SetFloat("countcontainer", (float)container.childCount);
+        PlayerPrefs.SetFloat("countcontainer", container.childCount);
     }
 
     void OnGUI()
@@ -430,7 +430,7 @@ public class FarebaseMassegeController : MonoBehaviour
 
         if (O != null && O["data"]["trigger_image_url"] != null)
         {
-            string _imgurl = (string)O["data"]["trigger_image_url"];
+            string _imgurl = O["data"]["trigger_image_url"];
 
 
 
@@ -599,7 +599,7 @@ public class FarebaseMassegeController : MonoBehaviour
                         Notification not1 = new Notification();
                         if (O["data"][i]["id"] != null)
                         {
-                            not1.id = (string)O["data"][i]["id"];
+                            not1.id = O["data"][i]["id"];
                         }
                         else
                         {
@@ -607,7 +607,7 @@ public class FarebaseMassegeController : MonoBehaviour
                         }
                         if (O["data"][i]["title"] != null)
                         {
-                            not1.title = (string)O["data"][i]["title"];
+                            not1.title = O["data"][i]["title"];
                         }
                         else
                         {
@@ -615,7 +615,7 @@ public class FarebaseMassegeController : MonoBehaviour
                         }
                         if (O["data"][i]["content"] != null)
                         {
-                            not1.massege = (string)O["data"][i]["content"];
+                            not1.massege = O["data"][i]["content"];
                         }
                         else
                         {
@@ -623,7 +623,7 @@ public class FarebaseMassegeController : MonoBehaviour
                         }
                         if (O["data"][i]["payload"]["trigger_id"] != null)
                         {
-                            not1.imgid = (string)O["data"][i]["payload"]["trigger_id"];
+                            not1.imgid = O["data"][i]["payload"]["trigger_id"];
                         }
                         else
                         {
@@ -667,7 +667,7 @@ public class FarebaseMassegeController : MonoBehaviour
             Notification not1 = new Notification();
             if (obj[i]["id"] != null)
             {
-                not1.id = (string)obj[i]["id"];
+                not1.id = obj[i]["id"];
             }
             else
             {
@@ -675,7 +675,7 @@ public class FarebaseMassegeController : MonoBehaviour
             }
             if (obj[i]["title"] != null)
             {
-                not1.title = (string)obj[i]["title"];
+                not1.title = obj[i]["title"];
             }
             else
             {
@@ -683,7 +683,7 @@ public class FarebaseMassegeController : MonoBehaviour
             }
             if (obj[i]["content"] != null)
             {
-                not1.massege = (string)obj[i]["content"];
+                not1.massege = obj[i]["content"];
             }
             else
             {
@@ -710,7 +710,7 @@ public class FarebaseMassegeController : MonoBehaviour
             Notification not1 = new Notification();
             if (obj["data"][i]["unique_id"] != null)
             {
-                not1.id = (string)obj["data"][i]["unique_id"];
+                not1.id = obj["data"][i]["unique_id"];
             }
             else
             {
@@ -718,7 +718,7 @@ public class FarebaseMassegeController : MonoBehaviour
             }
             if (obj["data"][i]["Notif_title"] != null)
             {
-                not1.title = (string)obj["data"][i]["Notif_title"];
+                not1.title = obj["data"][i]["Notif_title"];
             }
             else
             {
@@ -726,7 +726,7 @@ public class FarebaseMassegeController : MonoBehaviour
             }
             if (obj["data"][i]["Notif_content"] != null)
             {
-                not1.massege = (string)obj["data"][i]["Notif_content"];
+                not1.massege = obj["data"][i]["Notif_content"];
             }
             else
             {

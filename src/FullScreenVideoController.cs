@@ -100,8 +100,8 @@ public class FullScreenVideoController : MonoBehaviour
         videodata.url = _url;
         videodata.videoName = _videoName;
        
-        string bengDatainJson = JsonUtility.ToJson(videodata);
-        videoDataRecord.Add(imageId, bengDatainJson);
+        string videoDataInJson = JsonUtility.ToJson(videodata);
+        videoDataRecord.Add(imageId, videoDataInJson);
 
         videoControllCanvas.gameObject.SetActive(true);
         isVideoPlaying = true;

@@ -171,7 +171,7 @@ public class GPS : MonoBehaviour
         // sends a placeholder text instead.
         if (_object["Response"]["View"][0]["Result"][0]["Location"]["Address"]["State"] != null)
         {
-            string State = (string)_object["Response"]["View"][0]["Result"][0]["Location"]["Address"]["State"];
+            string State = _object["Response"]["View"][0]["Result"][0]["Location"]["Address"]["State"];
 
             print("statedata" + State);
             form.AddField("state", State);
@@ -186,7 +186,7 @@ public class GPS : MonoBehaviour
         string cityData = string.Empty;
         if (_object["Response"]["View"][0]["Result"][0]["Location"]["Address"]["City"] != null)
         {
-            cityData = (string)_object["Response"]["View"][0]["Result"][0]["Location"]["Address"]["City"];
+            cityData = _object["Response"]["View"][0]["Result"][0]["Location"]["Address"]["City"];
             form.AddField("city", cityData);
         }
         else
@@ -197,7 +197,7 @@ public class GPS : MonoBehaviour
 
         if (_object["Response"]["View"][0]["Result"][0]["Location"]["Address"]["PostalCode"] != null)
         {
-            string PostalCode = (string)_object["Response"]["View"][0]["Result"][0]["Location"]["Address"]["PostalCode"];
+            string PostalCode = _object["Response"]["View"][0]["Result"][0]["Location"]["Address"]["PostalCode"];
             form.AddField("zip", PostalCode);
         }
         else
