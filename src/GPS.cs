@@ -157,8 +157,8 @@ public class GPS : MonoBehaviour
     {
         var rawObj = JSON.Parse(data);
         // AsObject exposes the root as a JSONObject for the nested lookups in CheckContent.
-        var jSONObject = rawObj.AsObject;
-        StartCoroutine(CheckContent(jSONObject, token));
+        var jsonObject = rawObj.AsObject;
+        StartCoroutine(CheckContent(jsonObject, token));
     }
 
     public IEnumerator CheckContent(JSONObject _object,string token)
